@@ -318,6 +318,7 @@ namespace Duku
                     for (int j = 0; j < arrBoxes[i].Length; j++)
                     {
                         panelBoard.Controls.Remove(arrBoxes[i][j]);
+                        arrBoxes[i][j].Dispose();
                         arrBoxes[i][j] = null;
                     }
                     arrBoxes[i] = null;
@@ -331,6 +332,7 @@ namespace Duku
                 for (int i = 0; i < arrLines.Length; i++)
                 {
                     panelBoard.Controls.Remove(arrLines[i]);
+                    arrLines[i].Dispose();
                     arrLines[i] = null;
                 }
                 arrLines = null;
