@@ -256,7 +256,7 @@ namespace Duku
                     if (arrBoxes[nRow][nCol].Text.Length > 0)
                         nVals[nRow][nCol] = Convert.ToInt32(arrBoxes[nRow][nCol].Text);
                     else
-                        nVals[nRow][nCol] = -1;
+                        nVals[nRow][nCol] = (int)DukuValues.EMPTY;
                 }
             }
 
@@ -280,7 +280,7 @@ namespace Duku
             {
                 for (int nCol = 0; nCol < nVals[nRow].Length; nCol++)
                 {
-                    if (nVals[nRow][nCol] == -1)
+                    if (nVals[nRow][nCol] == (int)DukuValues.EMPTY)
                     {
                         arrBoxes[nRow][nCol].Text = "";
                     }

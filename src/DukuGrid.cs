@@ -53,7 +53,7 @@ namespace Duku
             {
                 statusGrid[nRow] = new DukuStatus[numericGrid[0].Length];
                 for (int nColumn = 0; nColumn < statusGrid[nRow].Length; nColumn++)
-                    if( this.numericGrid[nRow][nColumn] == -1)
+                    if( this.numericGrid[nRow][nColumn] == (int)DukuValues.EMPTY)
                         statusGrid[nRow][nColumn] = DukuStatus.UNLOCKED;
                     else
                         statusGrid[nRow][nColumn] = DukuStatus.LOCKED;
@@ -156,7 +156,7 @@ namespace Duku
                         return true;
                 }
                 // No valid decendents found; invalidate this cell 
-                numericGrid[row][col] = -1;
+                numericGrid[row][col] = (int)DukuValues.EMPTY;
                 // Reaching this point makes the caller try its next candidate.
                 return false;
             }
